@@ -1,0 +1,79 @@
+using System.Collections.Generic;
+using Zalverix.Scripting;
+using Zalverix.Scripting.HostingApi;
+using Algo.API.Drawing;
+using Algo.API.Order;
+using Newtonsoft.Json;
+
+
+namespace Algo.API
+{
+    #region Delagates
+
+    /// <summary>
+    /// The user that wants to be notified whenever a bar event occurs, needs to pass such a delegate.
+    /// </summary>
+    /// <param name="index">index uniquely identifying the bar</param>
+    public delegate void CalcuteEvent(int index);
+
+
+
+    #endregion
+
+    #region Enums
+    /// <summary>
+    /// States a bar event can report: a new bar, the current bar, or all bars.
+    /// </summary>
+    public enum BarState
+    {
+        BarState_NewBar,
+        BarState_CurrentBar,
+        BarState_AllBars,
+    }
+
+    public enum BollingerStudyType
+    {
+        Upper,
+        Basis,
+        Lower,
+    };
+
+    public enum DmiStudyType
+    {
+        PDI,
+        MDI,
+        ADX,
+        ADXR,
+        DMP,
+        DMM,
+        TR,
+    };
+
+    public enum LineType
+    {
+        Line,
+        Bar,
+    };
+    #endregion
+
+    /// <summary>
+    /// Indexed bar series; GetValue takes an index relative to the latest bar, and the second
+    /// overload returns number values.
+    /// </summary>
+    public interface IDataSeries
+    {
+        double this[int index] { get; set; }
+
+        int Count { get; }
+        double GetValue(int relativeIndex);
+        List<double> GetValue(int relativeIndex,int number);
+        /// <summary>
+        /// Callers set this delegate to be told when a bar is calculated.
+        /// </summary>
+        CalcuteEvent onCalculate
+        {
+            get;
+            set;
+        }
+    }
+}
