@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Zalverix.Scripting;
-using Zalverix.Scripting.HostingApi;
 using Algo.API.Drawing;
 using Algo.API.Order;
 using Newtonsoft.Json;
@@ -10,11 +8,6 @@ namespace Algo.API
 {
     #region Delagates
 
-    /// <summary>
-    /// The user that wants to be notified whenever a bar event occurs, needs to pass such a delegate.
-    /// </summary>
-    /// <param name="index">index uniquely identifying the bar</param>
-    public delegate void CalcuteEvent(int index);
 
 
 
@@ -53,6 +46,42 @@ namespace Algo.API
     {
         Line,
         Bar,
+    };
+
+    public enum MAStudyType
+    {
+        Simple,
+        Exponential,
+        Weighted,
+    };
+
+    /// <summary>
+    /// Names are those of the MarketSeries properties, which UserScript looks up by name.
+    /// </summary>
+    public enum MarketType
+    {
+        Open,
+        High,
+        Low,
+        Close,
+    };
+
+    public enum ParamType
+    {
+        NoParam,
+        Input,
+        OutPut,
+    };
+
+    public enum ParamValueType
+    {
+        Int,
+        Double,
+        String,
+        Boolean,
+        Option,
+        Color,
+        Other,
     };
     #endregion
 

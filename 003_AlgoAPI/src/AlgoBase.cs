@@ -1,6 +1,7 @@
 using System.Linq;
 using Algo.API.Interface;
 using Algo.API.Indicators;
+using Algo.API.Drawing;
 
 namespace Algo.API
 {
@@ -15,6 +16,8 @@ namespace Algo.API
         /// </summary>
         private static IIndicatorAccess indicatorAccessor;
 
+        private static Draw draw;
+
         /// <summary>
         /// indicator accessor
         /// </summary>
@@ -27,6 +30,21 @@ namespace Algo.API
                     indicatorAccessor = new IndicatorAccess();
                 }
                 return indicatorAccessor;
+            }
+        }
+
+        /// <summary>
+        /// chart drawing, shared the same way as the indicator accessor
+        /// </summary>
+        public Draw Draw
+        {
+            get
+            {
+                if (draw == null)
+                {
+                    draw = new Draw();
+                }
+                return draw;
             }
         }
     }

@@ -3,7 +3,7 @@ namespace Algo.API
     /// <summary>
     /// investment asset
     /// </summary>
-    public class Asset
+    public partial class Asset
     {
 	    /// <summary>
 	    /// Identifies the asset together with SymbolName. Every getter sends this pair to the host.

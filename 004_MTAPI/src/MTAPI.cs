@@ -1060,9 +1060,9 @@ namespace MT.API
         public double iMA(string symbol, int timeframe, int period, int ma_shift, int ma_method, int applied_price, int shift)
         {
             Indicators.MTMAStudy indicator = GetMa(symbol, timeframe, period, ma_shift, ma_method, applied_price);
-            // Converts a series shift into a forward index counted from Bars. For example, with
-            // Bars = 100 and shift 0 the index is 100, and shift 1 gives 99.
-            int index = Bars - shift;
+            // Converts a series shift into a forward index: shift 0 is the last bar, Bars - 1. For
+            // example, with Bars = 100 and shift 0 the index is 99, and shift 1 gives 98.
+            int index = Bars - 1 - shift;
             return indicator.Result[index];
         }
 
@@ -1070,14 +1070,14 @@ namespace MT.API
         {
             // This integer-symbol overload caches its study under an empty symbol string.
             Indicators.MTMAStudy indicator = GetMa(string.Empty, timeframe, period, ma_shift, ma_method, applied_price);
-            int index = Bars - shift;
+            int index = Bars - 1 - shift;
             return indicator.Result[index];
         }
 
         public double iMAOnArray(MT4Array<double> array, int total, int period, int ma_shift, int ma_method, int shift)
         {
             Indicators.MTMAStudy indicator = GetMaOnArray(array, total, period, ma_shift, ma_method);
-            int index = Bars - shift;
+            int index = Bars - 1 - shift;
             return indicator.Result[index];
         }
 
@@ -1214,7 +1214,7 @@ namespace MT.API
             }
 
             // Converts host units into lots: a quantity of 150000 becomes 1.5 lots.
-            return order.GetQty()/this.LotsUnit;
+            return (double)order.GetQty() / this.LotsUnit;
         }
         
         public DateTime OrderExpiration()

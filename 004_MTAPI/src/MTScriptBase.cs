@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using Algo.API;
-using Algo.API.Events;
 using Algo.API.Drawing;
 
 
@@ -84,7 +83,7 @@ namespace MT.API
                         AddInputParam(pi, objs);
                     }
                 }
-                else if (pt == ParamType.Output)
+                else if (pt == ParamType.OutPut)
                 {
                     if (!AlgoAPI.GetAPIObject().FunctionParameter_IsExistParam(pi.Name))
                     {
@@ -107,7 +106,7 @@ namespace MT.API
                         AddInputParam(fi, objs);
                     }
                 }
-                else if (pt == ParamType.Output)
+                else if (pt == ParamType.OutPut)
                 {
                     if (!AlgoAPI.GetAPIObject().FunctionParameter_IsExistParam(fi.Name))
                     {
@@ -266,14 +265,14 @@ namespace MT.API
             {
                 if (item is Output)
                 {
-                    return ParamType.Output;
+                    return ParamType.OutPut;
                 }
                 if (item is Parameter)
                 {
                     return ParamType.Input;
                 }
             } 
-            return ParamType.None;
+            return ParamType.NoParam;
         }
 
         /// <summary>
@@ -328,12 +327,12 @@ namespace MT.API
             string id = memberInfo.Name;
             string name = string.Empty;
             Dictionary<string, object> option = new Dictionary<string, object>();
-            ParamValueType valuetype = ParamValueType.Default;
+            ParamValueType valuetype = ParamValueType.Other;
             object value = null;
 
             if (type == typeof(int))
             {
-                valuetype = ParamValueType.Integer;
+                valuetype = ParamValueType.Int;
                 value = 0;
             }
             else if (type == typeof(double))
@@ -375,7 +374,7 @@ namespace MT.API
                 }
             }
 
-            if (valuetype == ParamValueType.Default)
+            if (valuetype == ParamValueType.Other)
             {
                 return;
             }

@@ -21,9 +21,27 @@ namespace MT.API
         }
 
 
+        /// <summary>
+        /// Reads back the host's value of each input before the compiler options are applied.
+        /// </summary>
         public override void BeforeInit()
         {
             base.BeforeInit();
+            var flags = System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Instance;
+            foreach (System.Reflection.PropertyInfo pi in this.GetType().GetProperties(flags))
+            {
+                if (GetParamType(pi.GetCustomAttributes(true)) == ParamType.Input)
+                {
+                    SetInputParamValue(pi);
+                }
+            }
+            foreach (System.Reflection.FieldInfo fi in this.GetType().GetFields(flags))
+            {
+                if (GetParamType(fi.GetCustomAttributes(true)) == ParamType.Input)
+                {
+                    SetInputParamValue(fi);
+                }
+            }
             HandleMT4CompilerOption();
         }
 

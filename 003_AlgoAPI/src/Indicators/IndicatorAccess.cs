@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Algo.API.Interface;
 
@@ -70,6 +71,25 @@ namespace Algo.API.Indicators
         {
 
             return GetIndicator<SD>(Length, Source);
+        }
+
+        /// <summary>
+        /// Creates the study, joins each series it exposes to its Calculate, so that reading a bar
+        /// past the end computes the bars up to it, runs Init and lists it.
+        /// </summary>
+        public T GetIndicator<T>(params object[] args) where T : IndicatorBase
+        {
+            T indicator = (T)Activator.CreateInstance(typeof(T), args);
+            foreach (var property in typeof(T).GetProperties())
+            {
+                if (typeof(IDataSeries).IsAssignableFrom(property.PropertyType))
+                {
+                    ((IDataSeries)property.GetValue(indicator, null)).onCalculate = indicator.Calculate;
+                }
+            }
+            indicator.Init();
+            indicatorLst.Add(indicator);
+            return indicator;
         }
 
 
