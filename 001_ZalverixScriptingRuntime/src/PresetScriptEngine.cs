@@ -1,6 +1,5 @@
 using Zalverix.Scripting.Runtime.ClientApi;
 using Zalverix.Scripting.Runtime.Engine;
-using Zalverix.Scripting.Runtime.Engine.JavascriptEngine.JScriptEngine;
 using Zalverix.Scripting.Runtime.Engine.JavascriptEngine.V8Engine;
 
 namespace Zalverix.Scripting.Runtime
@@ -25,10 +24,11 @@ namespace Zalverix.Scripting.Runtime
         /// </summary>
         public static ScriptEngineCollection JScriptEngine
         {
-            // This preset uses the JavaScript chart client API, like the V8 preset.
+            // JScript runs on the javascript.net engine, with the JavaScript chart client API like
+            // the V8 preset.
             get
             {
-                return new ScriptEngineCollection(typeof(JScriptEngine), typeof(JsChartClientApi), true);
+                return new ScriptEngineCollection(typeof(JavascriptNetEngine), typeof(JsChartClientApi), true);
             }
         }
 
@@ -48,11 +48,10 @@ namespace Zalverix.Scripting.Runtime
         /// </summary>
         public static ScriptEngineCollection JavascriptNetEngine
         {
-            // This preset is named for javascript.net but pairs the JurassicEngine type with the
-            // JavascriptNet client API.
+            // Pairs the javascript.net engine with the JavascriptNet client API.
             get
             {
-                return new ScriptEngineCollection(typeof(JurassicEngine), typeof(JavascriptNetClientApi), true);
+                return new ScriptEngineCollection(typeof(JavascriptNetEngine), typeof(JavascriptNetClientApi), true);
             }
         }
     }

@@ -1,5 +1,9 @@
 using System;
+using System.CodeDom.Compiler;
+using System.IO;
+using System.Linq;
 using System.Reflection;
+using Microsoft.CSharp;
 
 using Algo.API;
 using MT.API;
@@ -38,8 +42,20 @@ namespace MisaNex
             }
         }
 
+        /// <summary>
+        /// Compiles the study's source against Algo.API and MT.API and loads it as LoadDll does;
+        /// the compiler's errors are kept in CompileErrorText and thrown.
+        /// </summary>
         public void AddUserScript(string scriptCode)
         {
+            var parameters = new CompilerParameters(new[] { "System.dll", "System.Core.dll", typeof(ScriptBase).Assembly.Location, typeof(MTScriptBase).Assembly.Location });
+            var results = new CSharpCodeProvider().CompileAssemblyFromSource(parameters, scriptCode);
+            CompileErrorText = string.Join(Environment.NewLine, results.Errors.Cast<CompilerError>().Where(e => !e.IsWarning).Select(e => e.ToString()));
+            if (results.Errors.HasErrors)
+            {
+                throw new Exception(CompileErrorText);
+            }
+            LoadDll(File.ReadAllBytes(results.PathToAssembly));
         }
 
         ScriptBase scriptObj = null;

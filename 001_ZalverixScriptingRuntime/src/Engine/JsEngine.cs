@@ -12,7 +12,7 @@ using System.Dynamic;
 
 namespace Zalverix.Scripting.Runtime.Engine
 {
-    internal class JsEngine : ScriptEngineBase, IScriptEngine
+    internal class JsEngine : ScriptEngineBase, Interface.IScriptEngine
     {
         protected ScriptEngine _clearScriptEngine;
 
