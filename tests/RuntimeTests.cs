@@ -28,10 +28,9 @@ public class MovingAverage : UserScript
     public int Length { get; set; }
     [Output(""MA"")]
     public IDataSeries MA { get; set; }
-    public override void OnCalculate(int barIndex)
-    {
-        MA[barIndex] = IndicatorAccessor.Ma(Length, MarketSeries.Close, MAStudyType.Simple).Result[barIndex];
-    }
+    IDataSeries average;
+    public override void OnInit() { average = IndicatorAccessor.Ma(Length, MarketSeries.Close, MAStudyType.Simple).Result; }
+    public override void OnCalculate(int barIndex) { MA[barIndex] = average[barIndex]; }
     protected override string GetStudyInfos() { return AppDomain.CurrentDomain.FriendlyName; }
 }";
 
