@@ -65,6 +65,17 @@ namespace Zalverix.Tests
             var cci = access.Cci(3, MarketSeries.Close).Result;
             Assert.Equal(94.117647059, cci[5], 6);
             Assert.Equal(Common.EmptyValue, cci[0]);
+            // the average has no value before bar 3, so neither has the index
+            Assert.Equal(Common.EmptyValue, cci[2]);
+        }
+
+        [Fact]
+        public void HighestAndLowestAreTakenOverTheWindowWhateverTheirSign()
+        {
+            var series = new DataSeries();
+            series.onCalculate = i => series[i] = new[] { 0, -5, -3, -4, 2e9, 3e9 }[i];
+            Assert.Equal(-3, IndicatorHelper.Highest(3, 3, series));
+            Assert.Equal(2e9, IndicatorHelper.Lowest(2, 5, series));
         }
 
         [Fact]

@@ -21,6 +21,7 @@ namespace Zalverix.Tests
             Environment.SetEnvironmentVariable("HOSTAPI_BARS", Bars);
             Environment.SetEnvironmentVariable("HOSTAPI_SYMBOL", "EUR/USD");
             Environment.SetEnvironmentVariable("HOSTAPI_ACCOUNT", "DEMO1");
+            Environment.SetEnvironmentVariable("HOSTAPI_BALANCE", "1000");
         }
 
         public static HostAPIStub Load()

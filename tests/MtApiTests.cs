@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using MT.API;
 using Xunit;
 
@@ -49,12 +51,29 @@ namespace Zalverix.Tests
         }
 
         [Fact]
-        public void OrderLotsGivesFractionsOfALot()
+        public void OrdersAreSentSelectedByTicketAndByPositionModifiedAndDeleted()
         {
             var script = new MTUserScript();
-            int ticket = script.OrderSend("", MTAPI.OP_BUY, 1.5, 0, 0, 0, 0);
-            Assert.True(script.OrderSelect(ticket, script.SELECT_BY_TICKET));
+            int market = script.OrderSend("", MTAPI.OP_BUY, 1.5, 0, 0, 0, 0);
+            int limit = script.OrderSend("", MTAPI.OP_BUYLIMIT, 1, 14.0, 0, 0, 0);
+            int stop = script.OrderSend("", MTAPI.OP_SELLSTOP, 2, 13.0, 0, 0, 0);
+            Assert.True(script.OrderDelete(limit));
+            int sellLimit = script.OrderSend("", MTAPI.OP_SELLLIMIT, 1, 16.0, 0, 0, 0);
+            Assert.True(script.OrderModify(stop, 12.5, 0, 0, DateTime.MaxValue));
+
+            var tickets = new List<int>();
+            for (int i = 0; i < script.OrdersTotal(); i++)
+            {
+                Assert.True(script.OrderSelect(i, script.SELECT_BY_POS, script.MODE_TRADES));
+                tickets.Add(script.OrderTicket());
+            }
+            Assert.Equal(new[] { stop, sellLimit }, tickets);
+
+            Assert.True(script.OrderSelect(stop, script.SELECT_BY_TICKET));
+            Assert.Equal(new object[] { MTAPI.OP_SELLSTOP, 12.5, 2.0 }, new object[] { script.OrderType(), script.OrderOpenPrice(), script.OrderLots() });
+            Assert.True(script.OrderSelect(market, script.SELECT_BY_TICKET));
             Assert.Equal(1.5, script.OrderLots());
+            Assert.Equal(1, script.OrdersHistoryTotal());
         }
     }
 }

@@ -44,6 +44,7 @@ public class MTMovingAverage : MTUserScript
     MT4Array<double> buffer = new MT4Array<double>();
     public MTMovingAverage() { CompilerOption = new MT4CompilerOption { IndicatorBuffers = 1 }; }
     public override int OnInit() { SetIndexBuffer(0, buffer); return 0; }
+    public bool Close(int ticket) { return OrderClose(ticket, 1, Bid, 3, CLR_NONE); }
     public override int OnCalculate(int rates_total, int prev_calculated, MT4Array<System.DateTime> time, MT4Array<double> open, MT4Array<double> high, MT4Array<double> low, MT4Array<double> close, MT4Array<long> tick_volume, MT4Array<long> volume, MT4Array<int> spread)
     {
         for (int shift = rates_total - 1; shift >= 0; shift--)
@@ -136,8 +137,9 @@ public class MTMovingAverage : MTUserScript
         public void CompileErrorsAndUnknownHooksAreReported()
         {
             var engine = Runner("study.cs").ScriptEngineController.ScriptEngine;
-            var error = Assert.ThrowsAny<Exception>(() => engine.AddUserScript("public class Broken : Algo.API.UserScript { int x = ; }"));
-            Assert.Contains("CS1525", error.Message);
+            Assert.False(engine.AddUserScript("public class Broken : Algo.API.UserScript { int x = missing; }"));
+            Assert.Contains("CS0103", engine.GetLastError());
+            Assert.True(engine.AddUserScript(MovingAverage), engine.GetLastError());
 
             object result;
             Assert.False(engine.InvokeFunction("NoSuchHook", out result));
@@ -160,12 +162,13 @@ public class MTMovingAverage : MTUserScript
         [Fact]
         public void JsxRunsOnJavascriptNetWithChartHost()
         {
-            string file = Temp(".jsx", "function join(text, n) { return text + n; }\nfunction lastClose() { return ChartHost.C_CLOSE(0); }\nfunction broken() { return missing.value; }");
+            string file = Temp(".jsx", "function join(text, n) { return text + n; }\nfunction lastClose() { return ChartHost.C_CLOSE(0); }\nfunction broken() { return missing.value; }\nfunction lastBar() { return { name: 'last bar', close: ChartHost.C_CLOSE(0) }; }");
             var runner = Runner(file);
             var engine = runner.ScriptEngineController.ScriptEngine;
             Assert.True(engine.LoadUserScriptFile(file));
             Assert.Equal("a'b2", Call(engine, "join", "a'b", 2));
             Assert.Equal(15.2, Call(engine, "lastClose"));
+            Assert.Equal(new Dictionary<string, object> { { "name", "last bar" }, { "close", 15.2 } }, Call(engine, "lastBar"));
 
             object result;
             Assert.False(engine.InvokeFunction("broken", out result));

@@ -48,7 +48,7 @@ namespace MisaNex
         /// </summary>
         public void AddUserScript(string scriptCode)
         {
-            var parameters = new CompilerParameters(new[] { "System.dll", "System.Core.dll", typeof(ScriptBase).Assembly.Location, typeof(MTScriptBase).Assembly.Location });
+            var parameters = new CompilerParameters(new[] { "System.dll", "System.Core.dll", "System.Drawing.dll", typeof(ScriptBase).Assembly.Location, typeof(MTScriptBase).Assembly.Location });
             var results = new CSharpCodeProvider().CompileAssemblyFromSource(parameters, scriptCode);
             CompileErrorText = string.Join(Environment.NewLine, results.Errors.Cast<CompilerError>().Where(e => !e.IsWarning).Select(e => e.ToString()));
             if (results.Errors.HasErrors)

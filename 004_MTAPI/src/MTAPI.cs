@@ -1314,10 +1314,8 @@ namespace MT.API
                 order = null;
                 if (pool == MODE_TRADES)
                 {
-                    // Positions are indexed in the GetOrders list, but OrdersTotal counts
-                    // GetOpenOrders; a loop bounded by OrdersTotal depends on both lists having
-                    // the same order and length.
-                    List<OrderInfo> orders = orderList.GetOrders("", "", "");
+                    // Positions are indexed in the open orders, which OrdersTotal counts.
+                    List<OrderInfo> orders = orderList.GetOpenOrders("","");
                     if (index < orders.Count)
                     {
                         order = orders[index];

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -78,6 +79,11 @@ namespace Host
 
         static string Text(object value)
         {
+            var map = value as IDictionary<string, object>;
+            if (map != null)
+            {
+                return "{" + string.Join(", ", map.Select(p => p.Key + ": " + Text(p.Value))) + "}";
+            }
             var list = value as object[];
             return list != null ? "[" + string.Join(", ", list.Select(Text)) + "]" : Convert.ToString(value, CultureInfo.InvariantCulture);
         }

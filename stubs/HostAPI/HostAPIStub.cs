@@ -94,7 +94,7 @@ namespace HostAPI
         public void FunctionParameter_SetLowerLimit(string id, double value) { inputs[id].Lower = value; }
         public void FunctionParameter_SetUpperLimit(string id, double value) { inputs[id].Upper = value; }
         public void FunctionParameter_AddOption(string id, string text, object value) { inputs[id].Options.Add(value); }
-        public void FunctionParameter_SetDefault(string id, object value) { inputs[id].Default = value; }
+        public void FunctionParameter_SetDefault(string id, object value) { inputs[id].Default = value is bool ? ((bool)value ? 1 : 0) : value; }
         public bool FunctionParameter_IsExistParam(string id) { return inputs.ContainsKey(id); }
 
         public object FunctionParameter_GetValue(string id)
@@ -175,7 +175,7 @@ namespace HostAPI
             p.Qty += q;
         }
 
-        public string c_sendOrder(string acc, string side, string sym, int qty, double price, double price2, string type, string tif, double sl, double tp, string route, string mmid, string fillType, double slip, double slTrail, double tpSlip) { return Place(acc, side, sym, type, qty, price, price2, sl, tp, route); }
+        public string c_sendOrder(string acc, string side, string sym, int qty, double price, double price2, string type, string tif, double sl, double tp, string route, string mmid, string fillType, double slip, double slTrail, double tpSlip) { return Place(acc, side == "Bid" ? "Buy" : side == "Ask" ? "Sell" : side, sym, type, qty, price, price2, sl, tp, route); }
         public string c_buy(string acc, string sym) { return Place(acc, "Buy", sym, "Market", defaultQuantity, 0, 0, 0, 0, defaultRoute); }
         public string c_buyMarket(string acc, string sym, int qty, string route, string expiry, double sl, double tp) { return Place(acc, "Buy", sym, "Market", qty, 0, 0, sl, tp, route); }
         public string c_buyLimit(string acc, string sym, int qty, double limit, string route, string expiry, double sl, double tp) { return Place(acc, "Buy", sym, "Limit", qty, 0, limit, sl, tp, route); }

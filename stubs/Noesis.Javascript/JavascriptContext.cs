@@ -3,6 +3,9 @@
 // SetParameter exposes a .NET object whose methods scripts call, TerminateExecution stops the run
 // in progress.
 using System;
+using System.Collections.Generic;
+using System.Dynamic;
+using System.Linq;
 using Jint;
 using Jint.Runtime;
 
@@ -27,7 +30,16 @@ namespace Noesis.Javascript
 
         public object Run(string script)
         {
-            return _engine.Evaluate(script).ToObject();
+            return Plain(_engine.Evaluate(script).ToObject());
+        }
+
+        // As javascript.net gives them: an object as Dictionary<string, object>, an array as object[].
+        static object Plain(object value)
+        {
+            var obj = value as ExpandoObject;
+            if (obj != null) return ((IDictionary<string, object>)obj).ToDictionary(p => p.Key, p => Plain(p.Value));
+            var list = value as object[];
+            return list != null ? Array.ConvertAll(list, Plain) : value;
         }
 
         public void SetParameter(string name, object value)

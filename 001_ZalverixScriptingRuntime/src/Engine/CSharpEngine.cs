@@ -18,8 +18,17 @@ namespace Zalverix.Scripting.Runtime.Engine
 
         public override bool AddUserScript(string scriptCode)
         {
-            CsharpManage.AddUserScript(scriptCode);
-            return true;
+            try
+            {
+                CsharpManage.AddUserScript(scriptCode);
+                this.ResetError();
+                return true;
+            }
+            catch (Exception e)
+            {
+                this._LastException = e;
+                return false;
+            }
         }
 
         public override bool Execute(string scriptCode)

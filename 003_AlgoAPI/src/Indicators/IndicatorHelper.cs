@@ -11,8 +11,7 @@ namespace Algo.API.Indicators
             if (NumBars > BarIndex) NumBars = BarIndex;
             int startIndex = BarIndex - NumBars + 1;           // START BACKWARDS AT SPECIFIED BAR
 
-            // Starts at 0, so a window of only negative values returns 0.
-            double n_max = 0;
+            double n_max = double.MinValue;
             for (int i = startIndex; i <= BarIndex; i++)		// FIRST CALC AFTER INITIAL BAR
             {
                 double n_val = Series[i];
@@ -38,8 +37,7 @@ namespace Algo.API.Indicators
 
             int startIndex = BarIndex - NumBars + 1;
 
-            // Values above 100000000 are never reported as the lowest.
-            double n_min = 100000000;
+            double n_min = double.MaxValue;
             for (int i = startIndex; i <= BarIndex; i++)		// FIRST CALC AFTER INITIAL BAR
             {
                 double n_val = Series[i];
