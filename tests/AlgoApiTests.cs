@@ -75,6 +75,7 @@ namespace Zalverix.Tests
             var series = new DataSeries();
             series.onCalculate = i => series[i] = new[] { 0, -5, -3, -4, 2e9, 3e9 }[i];
             Assert.Equal(-3, IndicatorHelper.Highest(3, 3, series));
+            Assert.Equal(0, IndicatorHelper.Highest(3, 0, series));
             Assert.Equal(2e9, IndicatorHelper.Lowest(2, 5, series));
         }
 

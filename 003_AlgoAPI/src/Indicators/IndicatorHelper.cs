@@ -9,6 +9,8 @@ namespace Algo.API.Indicators
             // The window is capped at BarIndex bars, so bar 0 is never included unless NumBars is
             // 0 or less.
             if (NumBars > BarIndex) NumBars = BarIndex;
+            if (BarIndex == 0)
+                return 0;
             int startIndex = BarIndex - NumBars + 1;           // START BACKWARDS AT SPECIFIED BAR
 
             double n_max = double.MinValue;
