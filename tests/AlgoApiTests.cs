@@ -23,7 +23,8 @@ namespace Zalverix.Tests
         {
             var simple = access.Ma(3, MarketSeries.Close, MAStudyType.Simple).Result;
             Assert.Equal((10.8 + 11.4 + 11.9) / 3, simple[5], 9);
-            Assert.Equal(Common.EmptyValue, simple[2]);
+            Assert.Equal((10.0 + 10.5 + 11.0) / 3, simple[2], 9);
+            Assert.Equal(Common.EmptyValue, simple[1]);
 
             // weight 2 / (3 + 1): 10.0, 10.5, then 10.5 + (11.0 - 10.5) / 2, then 10.75 + (10.8 - 10.75) / 2
             var exponential = access.Ma(3, MarketSeries.Close, MAStudyType.Exponential).Result;
@@ -50,7 +51,7 @@ namespace Zalverix.Tests
         public void TrueRangeAndItsAverage()
         {
             var tr = access.TR().Result;
-            Assert.Equal(0, tr[1]);
+            Assert.Equal(10.8 - 9.8, tr[1], 9);
             Assert.Equal(12.2 - 11.2, tr[5], 9);
 
             var atr = access.ATR(3, MAStudyType.Simple).Result;
@@ -65,8 +66,10 @@ namespace Zalverix.Tests
             var cci = access.Cci(3, MarketSeries.Close).Result;
             Assert.Equal(94.117647059, cci[5], 6);
             Assert.Equal(Common.EmptyValue, cci[0]);
-            // the average has no value before bar 3, so neither has the index
-            Assert.Equal(Common.EmptyValue, cci[2]);
+            // the average has no value before bar 2, so neither has the index
+            Assert.Equal(Common.EmptyValue, cci[1]);
+            // average 10.5, mean deviation 1 / 3
+            Assert.Equal(100, cci[2], 9);
         }
 
         [Fact]

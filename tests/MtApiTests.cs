@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using MT.API;
 using Xunit;
 
@@ -50,11 +51,33 @@ namespace Zalverix.Tests
             Assert.Equal((14.4 + 13.9 + 14.6) / 3, script.iMA(0, 0, 3, 0, script.MODE_SMA, script.PRICE_CLOSE, 1), 9);
         }
 
+        class Printer : MTUserScript
+        {
+            public void Say(string text) { Print("text: ", text, "."); }
+        }
+
+        [Fact]
+        public void PrintTakesANullValueAsEmptyText()
+        {
+            var output = new StringWriter();
+            var console = Console.Out;
+            Console.SetOut(output);
+            try
+            {
+                new Printer().Say(null);
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            Assert.Contains("text: .", output.ToString());
+        }
+
         [Fact]
         public void OrdersAreSentSelectedByTicketAndByPositionModifiedAndDeleted()
         {
             var script = new MTUserScript();
-            int market = script.OrderSend("", MTAPI.OP_BUY, 1.5, 0, 0, 0, 0);
+            int market = script.OrderSend("EURUSD", MTAPI.OP_BUY, 1.5, 0, 0, 0, 0);
             int limit = script.OrderSend("", MTAPI.OP_BUYLIMIT, 1, 14.0, 0, 0, 0);
             int stop = script.OrderSend("", MTAPI.OP_SELLSTOP, 2, 13.0, 0, 0, 0);
             Assert.True(script.OrderDelete(limit));

@@ -1,9 +1,11 @@
 using System;
 using System.CodeDom.Compiler;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using System.Threading;
 using Microsoft.CSharp;
 using Xunit;
 using Zalverix.Scripting.Runtime;
@@ -119,6 +121,8 @@ public class MTMovingAverage : MTUserScript
             Assert.True(fromDll.ScriptEngineController.ScriptEngine.LoadUserScriptFile(dll));
             var fromSource = Runner("study.cs");
             Assert.True(fromSource.ScriptEngineController.ScriptEngine.AddUserScript(MovingAverage));
+            // a second host object keeps the study loaded
+            Assert.True(fromSource.ScriptEngineController.ScriptEngine.AddHostObject("Note", false, "second host object"));
 
             foreach (var runner in new[] { fromDll, fromSource })
             {
@@ -127,9 +131,10 @@ public class MTMovingAverage : MTUserScript
                 Call(engine, "preMain");
                 Call(engine, "TickComes");
                 Assert.Equal(runner.ScriptEngineId, Call(engine, "GetStudyInfos"));
-                var values = (double[])Call(engine, "GetResult", 1, 19);
-                Assert.Equal((10.8 + 11.4 + 11.9) / 3, values[4], 9);
-                Assert.Equal((13.9 + 14.6 + 15.2) / 3, values[18], 9);
+                // bars are one-based: 1 to 20 are bars 0 to 19
+                var values = (double[])Call(engine, "GetResult", 1, 20);
+                Assert.Equal((10.8 + 11.4 + 11.9) / 3, values[5], 9);
+                Assert.Equal((13.9 + 14.6 + 15.2) / 3, values[19], 9);
             }
         }
 
@@ -150,13 +155,18 @@ public class MTMovingAverage : MTUserScript
         public void MtStudyGivesItsBufferWithTheInputSetInTheHost()
         {
             Environment.SetEnvironmentVariable("HOSTAPI_PARAM_Period", "3");
-            var engine = Runner("study.cs").ScriptEngineController.ScriptEngine;
+            var runner = Runner("study.cs");
+            var engine = runner.ScriptEngineController.ScriptEngine;
             Assert.True(engine.AddUserScript(MtMovingAverage));
             Call(engine, "LoadInputParam");
             Call(engine, "preMain");
             Call(engine, "TickComes");
-            var values = (double[])Call(engine, "GetResult", 1, 19);
-            Assert.Equal((13.9 + 14.6 + 15.2) / 3, values[18], 9);
+            var values = (double[])Call(engine, "GetResult", 1, 20);
+            Assert.Equal((13.9 + 14.6 + 15.2) / 3, values[19], 9);
+
+            // a native study loaded next takes the calls
+            Assert.True(engine.AddUserScript(MovingAverage));
+            Assert.Equal(runner.ScriptEngineId, Call(engine, "GetStudyInfos"));
         }
 
         [Fact]
@@ -173,6 +183,20 @@ public class MTMovingAverage : MTUserScript
             object result;
             Assert.False(engine.InvokeFunction("broken", out result));
             Assert.Contains("missing", engine.GetLastError());
+
+            // a comma culture in the engine's domain
+            var domain = (AppDomain)typeof(ScriptEngineRunner).GetField("_controlAppDomain", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(runner);
+            domain.DoCallBack(() => Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE"));
+            Assert.Equal("a1.5", Call(engine, "join", "a", 1.5));
+            Assert.Equal("atrue", Call(engine, "join", "a", true));
+
+            Assert.False(engine.LoadUserScriptFile(Temp(".jsx", "throw new Error('bad study');")));
+            Assert.Contains("bad study", engine.GetLastError());
+
+            Assert.True(engine.CollectGarbage());
+            Assert.True(engine.AddHostObject("greeting", false, "hello"));
+            Assert.True(engine.AddUserScript("function greet() { return greeting; }"), engine.GetLastError());
+            Assert.Equal("hello", Call(engine, "greet"));
         }
 
         [SkippableFact]

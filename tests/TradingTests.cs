@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Algo.API;
 using Algo.API.Drawing;
 using Algo.API.Order;
@@ -22,9 +23,11 @@ namespace Zalverix.Tests
         {
             [Parameter("Quiet", DefaultValue = false)]
             public bool Quiet { get; set; }
+            [Parameter("Offset", MinValue = -50, MaxValue = 50)]
+            public int Offset { get; set; }
             [Output("MA", Color = Colors.Blue)]
             public IDataSeries MA { get; set; }
-            public override void OnInit() { SetTitle("Display"); Draw.DrawBuyTag(3, 12, null, 1); }
+            public override void OnInit() { SetTitle("Display"); Draw.DrawBuyTag(3, 12, null, 1); Draw.DrawPositionLine(null, null, null); }
             public string Load() { LoadInputParam(); preMain(); return GetStudyInfos(); }
         }
 
@@ -109,6 +112,12 @@ namespace Zalverix.Tests
             Assert.Equal(Convert.ToInt64(Colors.Blue), Convert.ToInt64(host.FunctionParameter_GetValue("MA")));
             Assert.Equal("Display*#{'MA','0,0,255',0}", infos);
             Assert.Contains("c_DrawBuyTag(3, 12, 1, " + System.Drawing.Color.Green.ToArgb() + ")", output.ToString());
+            // with no position the position lines go
+            Assert.Contains("c_DeletePositionLineByKey(0)", output.ToString());
+            Assert.DoesNotContain("c_DrawPositionLine", output.ToString());
+
+            var input = ((System.Collections.IDictionary)typeof(HostAPIStub).GetField("inputs", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(host))["Offset"];
+            Assert.Equal(new[] { -50.0, 50.0 }, new[] { "Lower", "Upper" }.Select(limit => (double)input.GetType().GetField(limit).GetValue(input)));
         }
 
         [Fact]

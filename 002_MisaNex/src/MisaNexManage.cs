@@ -106,13 +106,13 @@ namespace MisaNex
                 if (types[i].IsSubclassOf(typeof(Algo.API.ScriptBase)))
                 {
                     scriptObj = asm.CreateInstance(types[i].FullName) as Algo.API.ScriptBase; 
+                    IsMT = false;
                     return;
                 }
                 if (types[i].IsSubclassOf(typeof(MT.API.MTScriptBase)))
                 {
                     mtobj = asm.CreateInstance(types[i].FullName) as MT.API.MTScriptBase;
-                    // IsMT is never reset, so after an MT script has loaded, later native loads
-                    // still route calls to mtobj.
+                    // IsMT routes calls to mtobj until a native script loads.
                     IsMT = true;
                     return;
                 }

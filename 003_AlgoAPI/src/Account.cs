@@ -36,13 +36,16 @@ namespace Algo.API
         /// <returns>Account</returns>
         public static Account GetCurrentAccount()
         {
-            // The first call creates the instance inside the lock. Later calls return that same
-            // instance without taking the lock.
+            // The first call creates the instance inside the lock, checked again there so that
+            // only one is built. Later calls return that same instance without taking the lock.
             if (_Account == null)
             {
                 lock (obj)
                 {
-                    _Account = new Account();
+                    if (_Account == null)
+                    {
+                        _Account = new Account();
+                    }
                 }
             }
             return _Account;

@@ -14,6 +14,8 @@ namespace Algo.API
         public ParamValueType ParamType { get; set; }
         public object DefaultValue { get; set; }
         public object CurrentValue { get; set; }
+        public object MinValue { get; set; }
+        public object MaxValue { get; set; }
 
         public ParameterInfo(string id, ParamValueType valueType)
         {
@@ -71,11 +73,11 @@ namespace Algo.API
             AlgoAPI.GetAPIObject().FunctionParameterSetDefault(ID, val);
         }
 
-        private void SetLowerLimit(int val)
+        private void SetLowerLimit(double val)
         {
             AlgoAPI.GetAPIObject().FunctionParameterSetLowerLimit(ID, val);
         }
-        private void SetUpperLimit(int val)
+        private void SetUpperLimit(double val)
         {
             AlgoAPI.GetAPIObject().FunctionParameterSetUpperLimit(ID, val);
         }
@@ -132,12 +134,13 @@ namespace Algo.API
                 SetDefaultValue(Algo.API.Drawing.Colors.Red);
             }
 
-            // Numeric inputs are always bounded to 0..999999, so negative values cannot be entered
-            // through the host.
+            // Numeric inputs take the limits their Parameter attribute declares; an upper limit not
+            // above the lower one (none declared) gives 999999.
             if (ParamType == ParamValueType.Int || ParamType == ParamValueType.Double)
             {
-                SetLowerLimit(0);
-                SetUpperLimit(999999);
+                double min = Convert.ToDouble(MinValue), max = Convert.ToDouble(MaxValue);
+                SetLowerLimit(min);
+                SetUpperLimit(max > min ? max : 999999);
             }
         }
 

@@ -313,7 +313,7 @@ namespace Algo.API
                 }
 
             }
-            else if (type == typeof(IDataSeries) || type.BaseType == typeof(IDataSeries))
+            else if (typeof(IDataSeries).IsAssignableFrom(type))
             {
                 valType = ParamValueType.Option;
                 string[] enumsName = Enum.GetNames(typeof(MarketType));
@@ -361,7 +361,7 @@ namespace Algo.API
                             val = (obj as Parameter).DefaultValue;
                         }
 
-                        if (type.BaseType == typeof(Enum))
+                        if (val != null && type.BaseType == typeof(Enum))
                         {
                             // Enum.Parse throws if the text is not a member name or number of the
                             // enum.
@@ -377,6 +377,8 @@ namespace Algo.API
                     }
 
                     parameterInfo.Name = strName;
+                    parameterInfo.MinValue = (obj as Parameter).MinValue;
+                    parameterInfo.MaxValue = (obj as Parameter).MaxValue;
                     parameterInfo.AddParam();
 
                     if (parameterInfo.ParamType == ParamValueType.Option)

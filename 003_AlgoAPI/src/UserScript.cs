@@ -74,8 +74,8 @@ namespace Algo.API
         }
 
         /// <summary>
-        /// bar 0 gives null. One series gives double[length]; more give double[length,
-        /// seriesCount], read from barIndex onward.
+        /// Bar indexes are one-based, as in GetResultValue; bar 0 gives null. One series gives
+        /// double[length]; more give double[length, seriesCount], read from barIndex onward.
         /// </summary>
         protected internal override object GetResult(int barIndex, int length)
         {
@@ -92,7 +92,7 @@ namespace Algo.API
                 double[] data = new double[length];
                 for (int i = 0; i < length; i++)
                 {
-                    data[i] = DataSource[0][barIndex + i];
+                    data[i] = DataSource[0][barIndex - 1 + i];
                 }
                 return data;
             }
@@ -103,7 +103,7 @@ namespace Algo.API
                 {
                     for (int j = 0; j < DataSource.Count; j++)
                     {
-                        data[i,j] = DataSource[j][barIndex + i];
+                        data[i,j] = DataSource[j][barIndex - 1 + i];
                     }
                 }
                 return data;
@@ -200,7 +200,7 @@ namespace Algo.API
             {
                 property.SetValue(this, Enum.Parse(property.PropertyType, val.ToString()), null);
             }
-            else if (property.PropertyType == typeof(IDataSeries) || property.PropertyType.BaseType == typeof(IDataSeries))
+            else if (typeof(IDataSeries).IsAssignableFrom(property.PropertyType))
             {
                 // The int is mapped to a MarketType name and a same-named static MarketSeries
                 // property.

@@ -15,7 +15,7 @@ namespace MT.API
     {
         protected List<T> data = new List<T>();
         private bool isSeries;
-        private object root;
+        private object root = new object();
 
         public bool IsSeries
         {

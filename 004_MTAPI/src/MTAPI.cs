@@ -720,11 +720,13 @@ namespace MT.API
             return Math.Pow(basevalue, exponent);
         }
 
+        private static readonly Random random = new Random();
+
         public int MathRand()
         {
-            // A new Random is created on every call. The range 0 to 32766 matches the source
-            // rand(). MathSrand does nothing, so a seed cannot make the results repeatable.
-            return new Random().Next(32767);
+            // One Random serves every call. The range 0 to 32766 matches the source rand().
+            // MathSrand does nothing, so a seed cannot make the results repeatable.
+            return random.Next(32767);
         }
 
         public double MathRound(double value)
@@ -1030,10 +1032,9 @@ namespace MT.API
                 if (inArr.GetType() == typeof(Indicators.MTMACDStudy))
                 {
                     Indicators.MTMACDStudy value = (Indicators.MTMACDStudy)inArr;
-                    // signal_period is not part of the cache key, so a second call that differs
-                    // only in signal period returns the earlier study.
                     if (value.symbol == symbol && value.timeframe == timeframe
                         && value.fast_ema_period == fast_ema_period && value.slow_ema_period == slow_ema_period &&
+                        value.signal_period == signal_period &&
                         value.applied_price == applied_price && value.mode == mode)
                     {
                         //already exists
@@ -1476,10 +1477,9 @@ namespace MT.API
 
             if (symbol != string.Empty)
             {
-                // Reformats a six-letter pair into the host's slash style. The code takes
-                // characters 0 to 2 and 4 to 6, so the input must be at least 7 characters long or
-                // Substring throws. The rewritten symbol is never passed to the order calls.
-                symbol = symbol.Substring(0, 3) + "/" + symbol.Substring(4, 3);
+                // Reformats a six-letter pair into the host's slash style: characters 0 to 2 and 3
+                // to 5. The rewritten symbol is never passed to the order calls.
+                symbol = symbol.Substring(0, 3) + "/" + symbol.Substring(3, 3);
             }
 
             if (cmd == OP_BUY)

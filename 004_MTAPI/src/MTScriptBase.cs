@@ -233,14 +233,14 @@ namespace MT.API
         }
 
         /// <summary>
-        /// Concatenates the arguments with no separator. A null argument throws at ToString.
+        /// Concatenates the arguments with no separator. A null argument adds nothing.
         /// </summary>
         protected void Print(params object[] obj)
         {
             string text = string.Empty;
             for (int i = 0; i < obj.Length; i++)
             {
-                text += obj[i].ToString();
+                text += obj[i];
             }
             this.API.DebugPrintln(text);
         }
@@ -359,7 +359,7 @@ namespace MT.API
                     value = vs.GetValue(0);
                 }
             }
-            else if (type == typeof(IDataSeries) || type.BaseType == typeof(IDataSeries))
+            else if (typeof(IDataSeries).IsAssignableFrom(type))
             {
                 valuetype = ParamValueType.Option;
                 string[] keys = Enum.GetNames(typeof(MarketType));
@@ -403,7 +403,7 @@ namespace MT.API
 
                     // A member is registered only when it carries a Parameter attribute, and then
                     // only once.
-                    ParameterInfo param = new ParameterInfo(id, valuetype, value, name);
+                    ParameterInfo param = new ParameterInfo(id, valuetype, value, name) { MinValue = ((Parameter)item).MinValue, MaxValue = ((Parameter)item).MaxValue };
                     param.AddParam();
 
                     if (valuetype == ParamValueType.Option)

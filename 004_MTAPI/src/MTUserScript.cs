@@ -73,9 +73,9 @@ namespace MT.API
         }
 
         /// <summary>
-        /// Returns null for barIndex below 1 or when there are no lines. One line gives a
-        /// double[length]. Several lines give double[length, lineCount], with rows for bars and
-        /// columns for lines.
+        /// Bar indexes are one-based: bar 1 is the first stored value. Returns null for barIndex
+        /// below 1 or when there are no lines. One line gives a double[length]. Several lines give
+        /// double[length, lineCount], with rows for bars and columns for lines.
         /// </summary>
         protected internal override object GetResult(int barIndex, int length)
         {
@@ -93,7 +93,7 @@ namespace MT.API
                 double[] buffer = new double[length];
                 for (int i = 0; i < length; i++)
                 {
-                    buffer[i] = Indicator.Lines[0].Buffer.GetValue(barIndex + i);
+                    buffer[i] = Indicator.Lines[0].Buffer.GetValue(barIndex - 1 + i);
                 }
 
                 return buffer;
@@ -105,7 +105,7 @@ namespace MT.API
                 {
                     for (int j = 0; j < Indicator.Count; j++)
                     {
-                        buffer[i, j] = Indicator.Lines[j].Buffer.GetValue(barIndex + i);
+                        buffer[i, j] = Indicator.Lines[j].Buffer.GetValue(barIndex - 1 + i);
                     }
                 }
                 return buffer;
@@ -145,7 +145,7 @@ namespace MT.API
             {
                 property.SetValue(this, Enum.Parse(property.PropertyType, value.ToString()), null);
             }
-            else if (property.PropertyType == typeof(IDataSeries) || property.PropertyType.BaseType == typeof(IDataSeries))
+            else if (typeof(IDataSeries).IsAssignableFrom(property.PropertyType))
             {
 
                 // The stored integer is mapped to a MarketType name, and that name is used to find
@@ -185,7 +185,7 @@ namespace MT.API
             {
                 field.SetValue(this, Enum.Parse(field.FieldType, value.ToString()));
             }
-            else if (field.FieldType == typeof(IDataSeries) || field.FieldType.BaseType == typeof(IDataSeries))
+            else if (typeof(IDataSeries).IsAssignableFrom(field.FieldType))
             {
                 string temp = Enum.GetName(typeof(MarketType), Convert.ToInt32(value));
 

@@ -62,7 +62,7 @@ namespace Host
                 return Fail(engine, "GetStudyInfos");
             }
             Console.WriteLine("study: {0}", result);
-            if (!engine.InvokeFunction("GetResult", out result, 1, lastBar))
+            if (!engine.InvokeFunction("GetResult", out result, 1, lastBar + 1))
             {
                 return Fail(engine, "GetResult");
             }

@@ -21,7 +21,7 @@ namespace Noesis.Javascript
         }
 
         readonly Termination _termination = new Termination();
-        readonly Engine _engine;
+        Engine _engine;
 
         public JavascriptContext()
         {
@@ -30,7 +30,7 @@ namespace Noesis.Javascript
 
         public object Run(string script)
         {
-            return Plain(_engine.Evaluate(script).ToObject());
+            return Plain(Live.Evaluate(script).ToObject());
         }
 
         // As javascript.net gives them: an object as Dictionary<string, object>, an array as object[].
@@ -44,7 +44,7 @@ namespace Noesis.Javascript
 
         public void SetParameter(string name, object value)
         {
-            _engine.SetValue(name, value);
+            Live.SetValue(name, value);
         }
 
         public void TerminateExecution()
@@ -52,9 +52,20 @@ namespace Noesis.Javascript
             _termination.Requested = true;
         }
 
+        // A disposed context runs nothing more.
+        Engine Live
+        {
+            get
+            {
+                if (_engine == null) throw new ObjectDisposedException("JavascriptContext");
+                return _engine;
+            }
+        }
+
         public void Dispose()
         {
-            _engine.Dispose();
+            _engine?.Dispose();
+            _engine = null;
         }
     }
 }

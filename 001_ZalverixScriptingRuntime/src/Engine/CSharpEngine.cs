@@ -122,9 +122,10 @@ namespace Zalverix.Scripting.Runtime.Engine
 
         public override bool Interrupt()
         {
-            if (this._runningThread != null)
+            var runningThread = this._runningThread;
+            if (runningThread != null)
             {
-                this._runningThread.Abort();
+                runningThread.Abort();
             }
             this.WaitForScriptStop();
             return true;
@@ -141,10 +142,13 @@ namespace Zalverix.Scripting.Runtime.Engine
         {
             try
             {
-                // Every call replaces the manager, dropping earlier host objects and loaded
+                // The first call creates the manager; later ones add to it, keeping loaded
                 // scripts. AddHostObject must run before AddUserScript or LoadUserScriptFile,
                 // which use the manager.
-                this.CsharpManage = new MisaNexManage();
+                if (this.CsharpManage == null)
+                {
+                    this.CsharpManage = new MisaNexManage();
+                }
                 this.CsharpManage.AddHostObject(itemName, global, obj);
                 this.ResetError();
                 return true;

@@ -3,6 +3,7 @@ using Zalverix.Scripting.Runtime.Interface;
 using Noesis.Javascript;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 
 namespace Zalverix.Scripting.Runtime.Engine
@@ -96,11 +97,15 @@ namespace Zalverix.Scripting.Runtime.Engine
                             .Replace("\r", "\\r").Replace("\n", "\\n").Replace("\u2028", "\\u2028").Replace("\u2029", "\\u2029");
                         sb.AppendFormat("'{0}',", escaped);
                     }
+                    else if (functionParams[i] is bool)
+                    {
+                        sb.Append((bool)functionParams[i] ? "true," : "false,");
+                    }
                     else
                     {
-                        // Other values are written with ToString, so they must produce valid
-                        // JavaScript literals under the current culture.
-                        sb.Append(functionParams[i] + ",");
+                        // Other values are written with the invariant culture, so numbers keep a
+                        // decimal point.
+                        sb.Append(Convert.ToString(functionParams[i], CultureInfo.InvariantCulture) + ",");
                     }
                 }
                 // Removes the trailing comma that each argument appends.
@@ -155,6 +160,7 @@ namespace Zalverix.Scripting.Runtime.Engine
                 // Disposes the context itself, so scripts cannot run again until AddHostObject
                 // creates a new one.
                 this._jsContext.Dispose();
+                this._jsContext = null;
                 this.ResetError();
                 return true;
             }
@@ -227,7 +233,10 @@ namespace Zalverix.Scripting.Runtime.Engine
                     return false;
                 }
                 var scriptString = Encoding.UTF8.GetString(FileData);
-                this.AddUserScript(scriptString);
+                if (!this.AddUserScript(scriptString))
+                {
+                    return false;
+                }
                 this.ResetError();
                 return true;
             }

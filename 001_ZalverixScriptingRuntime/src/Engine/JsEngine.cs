@@ -176,8 +176,8 @@ namespace Zalverix.Scripting.Runtime.Engine
                 // Gets the cached dynamic callsite or creates a new one
                 var @delegate = GetFuncCallsite(functionName, functionParams);
 
-                // DynamicInvoke checks each argument against the lambda parameter types chosen on
-                // the first call for this name and argument count.
+                // DynamicInvoke checks each argument against the lambda parameter types, chosen per
+                // name and argument types.
                 var invokeResult = @delegate.DynamicInvoke(functionParams);
                 var convertedInvokeResult = CovertToPrimitiveOrArray(invokeResult);
 
@@ -206,8 +206,8 @@ namespace Zalverix.Scripting.Runtime.Engine
         {
             Delegate @delegate;
 
-            // functionName + params count => Unique function context
-            var functionContext = functionName + ";" + functionParams.Length;
+            // functionName + params types => Unique function context
+            var functionContext = functionName + ";" + string.Join(",", functionParams.Select(p => p == null ? "null" : p.GetType().FullName));
 
             if (_funcCallsiteCache.TryGetValue(functionContext, out @delegate))
             {
@@ -336,7 +336,7 @@ namespace Zalverix.Scripting.Runtime.Engine
             {
                 // Global exposes the type's members directly in the global scope; otherwise it is
                 // reachable only through itemName.
-                _clearScriptEngine.AddHostType(itemName, global ? HostItemFlags.GlobalMembers : HostItemFlags.PrivateAccess, type);
+                _clearScriptEngine.AddHostType(itemName, global ? HostItemFlags.GlobalMembers : HostItemFlags.None, type);
                 ResetError();
                 return true;
             }
@@ -351,7 +351,7 @@ namespace Zalverix.Scripting.Runtime.Engine
         {
             try
             {
-                _clearScriptEngine.AddHostObject(itemName, global ? HostItemFlags.GlobalMembers : HostItemFlags.PrivateAccess, obj);
+                _clearScriptEngine.AddHostObject(itemName, global ? HostItemFlags.GlobalMembers : HostItemFlags.None, obj);
                 ResetError();
                 return true;
             }
@@ -372,10 +372,9 @@ namespace Zalverix.Scripting.Runtime.Engine
             }
 
             var source = GetMethodSource(methodName);
-            // Parameter names are read from the function's source text. With no parameters, Split
-            // returns one empty string, so "function f()" yields an array with one "" entry rather
-            // than an empty array.
-            var ps = _functionHeaderPattern.Match(source).Groups["Params"].Value.Split(',');
+            // Parameter names are read from the function's source text; "function f()" yields an
+            // empty array.
+            var ps = _functionHeaderPattern.Match(source).Groups["Params"].Value.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
             for (var i = 0; i < ps.Length; i++)
             {
@@ -394,9 +393,8 @@ namespace Zalverix.Scripting.Runtime.Engine
 
         private void SetLastException(Exception e)
         {
-            // Once the stored error is a ScriptEngineException, any later exception replaces it as
-            // is, without being unwrapped to its inner exception.
-            if (_LastException is ScriptEngineException)
+            // A script error is kept as is; one wrapped in another exception is unwrapped.
+            if (e is ScriptEngineException)
             {
                 _LastException = e;
             }
@@ -421,15 +419,17 @@ namespace Zalverix.Scripting.Runtime.Engine
             bool defined;
             if (_definedFunctionCache.TryGetValue(variable, out defined))
             {
-                // Presence is cached on the first lookup, so a function defined by a script loaded
-                // after that lookup keeps its cached "undefined" result, and one that is later
-                // removed is still treated as defined.
+                // Only presence is cached, so a function defined by a script loaded later is found
+                // then, and one that is later removed is still treated as defined.
                 return defined;
             }
             else
             {
                 defined = (TypeOf(scriptEngine, variable) != "undefined");
-                _definedFunctionCache.Add(variable, defined); // cache it
+                if (defined)
+                {
+                    _definedFunctionCache.Add(variable, defined); // cache it
+                }
                 return defined;
             }
         }
@@ -454,9 +454,11 @@ namespace Zalverix.Scripting.Runtime.Engine
                 // The file bytes are decoded as UTF-8.
                 var scriptText = Encoding.UTF8.GetString(FileData);
 
-                this.AddUserScript(scriptText);
-                // The error is cleared even if AddUserScript failed, so a load failure returns
-                // true and leaves no error to report.
+                // A script that fails to run fails the load and keeps its error.
+                if (!this.AddUserScript(scriptText))
+                {
+                    return false;
+                }
                 this.ResetError();
 
                 return true;

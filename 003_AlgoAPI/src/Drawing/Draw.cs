@@ -42,10 +42,10 @@ namespace Algo.API.Drawing
                 color = Color.Blue.ToArgb();
 
             }
-            // Looked up with an empty symbol name; when no asset is found the panel's lines are
-            // removed and 0 is returned.
+            // An empty symbol name is the chart's symbol; when no position is held there the
+            // panel's lines are removed and 0 is returned.
             Asset obj = Account.GetCurrentAccount().GetAssetBySymbolName("");
-            if (obj != null)
+            if (obj != null && obj.IsExist())
             {
                 Double price = obj.GetPrice();
                 AlgoAPI.GetAPIObject().DrawPositionLine(price, panel.Value, color.Value);

@@ -58,8 +58,8 @@ namespace Algo.API.Indicators
 
         private double Simple(int barIndex)
         {
-            // Needs Length earlier bars, so the first value appears at bar Length.
-            if (barIndex < Length) return -1e10;
+            // Needs Length bars, so the first value appears at bar Length - 1.
+            if (barIndex < Length - 1) return -1e10;
 
             double ret = 0;
             int count = 0;

@@ -34,9 +34,8 @@ namespace Algo.API.Indicators
         {
             double md = 0;
 
-            // Stores 0 until the simple average has its first value at bar Length, which CCIStudy
-            // treats as no value.
-            if ((Length > barIndex))
+            // Stores 0 until Length bars exist, which CCIStudy treats as no value.
+            if ((Length > barIndex + 1))
             {
                 resultSeries[barIndex] = 0;
                 return;

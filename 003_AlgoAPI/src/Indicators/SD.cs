@@ -36,10 +36,10 @@ namespace Algo.API.Indicators
 
             int length;
 
-            // While fewer than Length bars exist the window shrinks to barIndex values, so bar 0
-            // passes an empty array.
+            // While fewer than Length bars exist the window shrinks to the barIndex + 1 values
+            // there are.
             if (Length > barIndex + 1)
-                length = barIndex;
+                length = barIndex + 1;
             else
                 length = Length;
 

@@ -20,8 +20,8 @@ namespace Algo.API.Indicators
         public override void Calculate(int barIndex)
         {
             double trbar = 0;
-            // Bars 0 and 1 store 0.
-            if (barIndex <= 1)
+            // Bar 0, with no previous close, stores 0.
+            if (barIndex < 1)
             {
                 resultSeries[barIndex] = 0;
                 return;
