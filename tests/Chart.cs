@@ -24,6 +24,25 @@ namespace Zalverix.Tests
             Environment.SetEnvironmentVariable("HOSTAPI_BALANCE", "1000");
         }
 
+        /// <summary>
+        /// What the action writes to standard output, where the stand-in prints each host call.
+        /// </summary>
+        public static string Printed(Action action)
+        {
+            var output = new StringWriter();
+            var console = Console.Out;
+            Console.SetOut(output);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return output.ToString();
+        }
+
         public static HostAPIStub Load()
         {
             Settings();

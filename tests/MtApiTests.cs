@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using MT.API;
 using Xunit;
 
@@ -59,18 +58,7 @@ namespace Zalverix.Tests
         [Fact]
         public void PrintTakesANullValueAsEmptyText()
         {
-            var output = new StringWriter();
-            var console = Console.Out;
-            Console.SetOut(output);
-            try
-            {
-                new Printer().Say(null);
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-            Assert.Contains("text: .", output.ToString());
+            Assert.Contains("text: .", Chart.Printed(() => new Printer().Say(null)));
         }
 
         [Fact]

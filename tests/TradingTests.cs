@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using Algo.API;
@@ -95,26 +94,16 @@ namespace Zalverix.Tests
         [Fact]
         public void InputsOutputColoursAndDrawingsGoThroughTheHost()
         {
-            var output = new StringWriter();
-            var console = Console.Out;
-            Console.SetOut(output);
             var study = new Display();
-            string infos;
-            try
-            {
-                infos = study.Load();
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
+            string infos = null;
+            string output = Chart.Printed(() => infos = study.Load());
             Assert.False(study.Quiet);
             Assert.Equal(Convert.ToInt64(Colors.Blue), Convert.ToInt64(host.FunctionParameter_GetValue("MA")));
             Assert.Equal("Display*#{'MA','0,0,255',0}", infos);
-            Assert.Contains("c_DrawBuyTag(3, 12, 1, " + System.Drawing.Color.Green.ToArgb() + ")", output.ToString());
+            Assert.Contains("c_DrawBuyTag(3, 12, 1, " + System.Drawing.Color.Green.ToArgb() + ")", output);
             // with no position the position lines go
-            Assert.Contains("c_DeletePositionLineByKey(0)", output.ToString());
-            Assert.DoesNotContain("c_DrawPositionLine", output.ToString());
+            Assert.Contains("c_DeletePositionLineByKey(0)", output);
+            Assert.DoesNotContain("c_DrawPositionLine", output);
 
             var input = ((System.Collections.IDictionary)typeof(HostAPIStub).GetField("inputs", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(host))["Offset"];
             Assert.Equal(new[] { -50.0, 50.0 }, new[] { "Lower", "Upper" }.Select(limit => (double)input.GetType().GetField(limit).GetValue(input)));
