@@ -14,6 +14,27 @@ namespace Algo.API
     public delegate void CalcuteEvent(int index);
 
     /// <summary>
+    /// Indexed bar series; GetValue takes an index relative to the latest bar, and the second
+    /// overload returns number values.
+    /// </summary>
+    public interface IDataSeries
+    {
+        double this[int index] { get; set; }
+
+        int Count { get; }
+        double GetValue(int relativeIndex);
+        List<double> GetValue(int relativeIndex,int number);
+        /// <summary>
+        /// Callers set this delegate to be told when a bar is calculated.
+        /// </summary>
+        CalcuteEvent onCalculate
+        {
+            get;
+            set;
+        }
+    }
+
+    /// <summary>
     /// This class is implentment the sample of the IDataSeries
     /// </summary>
     public class DataSeries : IDataSeries

@@ -1,18 +1,5 @@
-using System.Collections.Generic;
-using Algo.API.Drawing;
-using Algo.API.Order;
-using Newtonsoft.Json;
-
-
 namespace Algo.API
 {
-    #region Delagates
-
-
-
-
-    #endregion
-
     #region Enums
     /// <summary>
     /// States a bar event can report: a new bar, the current bar, or all bars.
@@ -84,25 +71,4 @@ namespace Algo.API
         Other,
     };
     #endregion
-
-    /// <summary>
-    /// Indexed bar series; GetValue takes an index relative to the latest bar, and the second
-    /// overload returns number values.
-    /// </summary>
-    public interface IDataSeries
-    {
-        double this[int index] { get; set; }
-
-        int Count { get; }
-        double GetValue(int relativeIndex);
-        List<double> GetValue(int relativeIndex,int number);
-        /// <summary>
-        /// Callers set this delegate to be told when a bar is calculated.
-        /// </summary>
-        CalcuteEvent onCalculate
-        {
-            get;
-            set;
-        }
-    }
 }

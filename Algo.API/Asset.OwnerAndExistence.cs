@@ -12,9 +12,9 @@ namespace Algo.API
         }
 
 
-        public static bool Asset_IsExist(string accountName, string symbolName2)
+        public static bool Asset_IsExist(string accountName, string symbolName)
         {
-            return AlgoAPI.GetAPIObject().Asset_IsExist(accountName, symbolName2);
+            return AlgoAPI.GetAPIObject().Asset_IsExist(accountName, symbolName);
         }
     }
 }
