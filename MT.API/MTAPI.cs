@@ -612,11 +612,11 @@ namespace MT.API
         /// </summary>
         public void SetIndexStyle(int index, int type, int style = -1, int width = 1)
         {
-            // A histogram request (DRAW_HISTOGRAM, 2) is stored as type 1 (DRAW_SECTION), so the
-            // stored type never equals 2.
-            if (type == 2)
+            // A histogram request is stored as DRAW_SECTION, so the stored type is never
+            // DRAW_HISTOGRAM.
+            if (type == DRAW_HISTOGRAM)
             {
-                type = 1;
+                type = DRAW_SECTION;
             }
 
             foreach(IndicatorLine line in Indicator.Lines)
@@ -1410,15 +1410,15 @@ namespace MT.API
             {
                 if (orderType == "Market")
                 {
-                    ret = 0;
+                    ret = OP_BUY;
                 }
                 else if (orderType == "Limit")
                 {
-                    ret = 2;
+                    ret = OP_BUYLIMIT;
                 }
                 else if (orderType == "Stop")
                 {
-                    ret = 4;
+                    ret = OP_BUYSTOP;
                 }
                 else if (orderType == "Threshold")
                 {
@@ -1429,15 +1429,15 @@ namespace MT.API
             {
                 if (orderType == "Market")
                 {
-                    ret = 1;
+                    ret = OP_SELL;
                 }
                 else if (orderType == "Limit")
                 {
-                    ret = 3;
+                    ret = OP_SELLLIMIT;
                 }
                 else if (orderType == "Stop")
                 {
-                    ret = 5;
+                    ret = OP_SELLSTOP;
                 }
                 else if (orderType == "Threshold")
                 {

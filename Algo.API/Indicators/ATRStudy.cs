@@ -39,10 +39,10 @@ namespace Algo.API.Indicators
 
         public override void Calculate(int barIndex)
         {
-            // Bars before Length get the -1e10 marker meaning no value yet.
+            // Bars before Length have no value yet.
             if (barIndex < Length)
             {
-                resultSeries[barIndex] = -1e10;
+                resultSeries[barIndex] = Common.EmptyValue;
                 return;
             }
 

@@ -70,12 +70,12 @@ namespace Algo.API.Indicators
 
         public override void Calculate(int barIndex)
         {
-            // All three bands get the -1e10 marker until Length bars exist.
+            // All three bands get the empty value until Length bars exist.
             if (barIndex < Length)
             {
-                basisDS[barIndex] = -1e10;
-                upperBB[barIndex] = -1e10;
-                lowerBB[barIndex] = -1e10;
+                basisDS[barIndex] = Common.EmptyValue;
+                upperBB[barIndex] = Common.EmptyValue;
+                lowerBB[barIndex] = Common.EmptyValue;
                 return;
             }
 

@@ -42,14 +42,14 @@ namespace Algo.API.Indicators
 
             if (barIndex == 0)
             {
-                resultSeries[barIndex] = -1e10;
+                resultSeries[barIndex] = Common.EmptyValue;
                 return;
             }
 
             // A zero deviation would divide by zero, so the marker is stored instead.
             if (MDTP.Result[barIndex] == 0.0)
             {
-                resultSeries[barIndex] = -1e10;
+                resultSeries[barIndex] = Common.EmptyValue;
                 return;
             }
 

@@ -59,7 +59,7 @@ namespace Algo.API.Indicators
         private double Simple(int barIndex)
         {
             // Needs Length bars, so the first value appears at bar Length - 1.
-            if (barIndex < Length - 1) return -1e10;
+            if (barIndex < Length - 1) return Common.EmptyValue;
 
             double ret = 0;
             int count = 0;
@@ -93,7 +93,7 @@ namespace Algo.API.Indicators
 
             int Index = barIndex + 1;
             // Returns the marker until Length bars exist, from bar Length - 1 onwards.
-            if (Length > Index) return -1e10;
+            if (Length > Index) return Common.EmptyValue;
             double ret = 0;
             int count;
             if (Length > Index)

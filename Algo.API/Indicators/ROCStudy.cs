@@ -33,7 +33,7 @@ namespace Algo.API.Indicators
             double roc = 0;
             if (Length > barIndex)
             {
-                resultSeries[barIndex] = -1e10;
+                resultSeries[barIndex] = Common.EmptyValue;
                 return;
             }
             double current = Source[barIndex];
