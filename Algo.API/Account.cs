@@ -12,7 +12,7 @@ namespace Algo.API
         /// reused after that.
         /// </summary>
         private static Account _Account;
-        private static readonly object obj = new object();
+        private static readonly object syncRoot = new object();
 
         public string AccountID { get; set; }
 
@@ -40,7 +40,7 @@ namespace Algo.API
             // only one is built. Later calls return that same instance without taking the lock.
             if (_Account == null)
             {
-                lock (obj)
+                lock (syncRoot)
                 {
                     if (_Account == null)
                     {

@@ -191,12 +191,9 @@ namespace Algo.API
             hostAPIStub.c_debugPrintln(debugContent);
         }
 
-        /// <summary>
-        /// The parameter is a bar index despite its name.
-        /// </summary>
-        public void SetCurrentBar(int day)
+        public void SetCurrentBar(int barIndex)
         {
-            hostAPIStub.SetCurrentBar(day);
+            hostAPIStub.SetCurrentBar(barIndex);
         }
 
         public int GetCurrentBar()
@@ -309,12 +306,9 @@ namespace Algo.API
             hostAPIStub.FunctionParameter_SetLowerLimit(paramString, lowerLimit);
         }
 
-        /// <summary>
-        /// The second argument is passed to the host as the upper limit, whatever its name says.
-        /// </summary>
-        public void FunctionParameterSetUpperLimit(string paramString, double lowerLimit)
+        public void FunctionParameterSetUpperLimit(string paramString, double upperLimit)
         {
-            hostAPIStub.FunctionParameter_SetUpperLimit(paramString, lowerLimit);
+            hostAPIStub.FunctionParameter_SetUpperLimit(paramString, upperLimit);
         }
 
         public void FunctionParameterAddOption(string paramString, string text, object obj)

@@ -237,10 +237,7 @@ namespace Algo.API
                 {
                     if (obj is Output)
                     {
-                        if (((Output)obj).Color != null)
-	                    {
-                            defaultValue = ((Output)obj).Color;
-	                    }
+                        defaultValue = ((Output)obj).Color;
                         long value = (int)defaultValue;
                         strName = ((Output)obj).Name;
                         ParameterInfo p = new ParameterInfo(id, valType, value, strName);
@@ -259,14 +256,14 @@ namespace Algo.API
         {
             long red = (colorValue >> 16)&0xff;
             long green = (colorValue >> 8)&0xff;
-            return Convert.ToInt64((((long)(colorValue & 0xff)<<(int)16)) | (green << 8) | red);
+            return ((colorValue & 0xff) << 16) | (green << 8) | red;
         }
 
         protected long ConvertCOLORREFToNETColor(long colorValue)
         {
             long red = (colorValue >> 16)&0xff;
             long green = (colorValue >> 8)&0xff;
-            return Convert.ToInt64((((long)(colorValue & 0xff)<<(int)16)) | (green << 8) | red);
+            return ((colorValue & 0xff) << 16) | (green << 8) | red;
         }
 
         /// <summary>

@@ -137,18 +137,18 @@ namespace Algo.API
             {
                 if(temp is Output)
                 {
-                    var property2 = temp as Output;
+                    var output = temp as Output;
                     LineInfo info = new LineInfo();
-                    info.Name = property2.Name;
+                    info.Name = output.Name;
                     if(valInList == -1)
                     {
-                        valInList = (int)property2.Color;
+                        valInList = (int)output.Color;
                     }
                     long red = (valInList >> 16) & 0xff;
                     long green = (valInList >> 8) & 0xff;
                     long blue = (valInList) & 0xff;
                     info.Color = new RGBColor(red, green, blue);
-                    info.LineType = property2.LineType;
+                    info.LineType = output.LineType;
                     Lines.Add(info);
                 }
             }
@@ -204,11 +204,11 @@ namespace Algo.API
             {
                 // The int is mapped to a MarketType name and a same-named static MarketSeries
                 // property.
-                string Alias = Enum.GetName(typeof(MarketType), Convert.ToInt32(val));
-                object obj = typeof(MarketSeries).GetProperty(Alias, BindingFlags.Static | BindingFlags.Public).GetValue(null, null);
-                if (obj != null)
+                string seriesName = Enum.GetName(typeof(MarketType), Convert.ToInt32(val));
+                object series = typeof(MarketSeries).GetProperty(seriesName, BindingFlags.Static | BindingFlags.Public).GetValue(null, null);
+                if (series != null)
                 {
-                    property.SetValue(this, obj, null);
+                    property.SetValue(this, series, null);
                 }
                 else
                 {

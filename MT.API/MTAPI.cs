@@ -279,7 +279,7 @@ namespace MT.API
         public int PERIOD_W1=10080;
         public int PERIOD_MN1=43200;
         
-        //Denit
+        //Deinit
         public int REASON_REMOVE = 1;
         public int REASON_RECOMPILE = 2;
         public int REASON_CHARTCHANGE = 3;
@@ -490,8 +490,6 @@ namespace MT.API
             // The result of GetCurrentBar is discarded; only the call itself takes place.
             AlgoAPI.GetAPIObject().GetCurrentBar();
             int state = AlgoAPI.GetAPIObject().GetBarState();
-            // re_calc is never read.
-            int re_calc = Bars;
             
             if(IsFirstTime)
             {
@@ -759,8 +757,8 @@ namespace MT.API
         {
             get
             {
-                int CurrentBar = AlgoAPI.GetAPIObject().GetCurrentBar();
-                return AlgoAPI.GetAPIObject().BarAsk(CurrentBar);
+                int currentBar = AlgoAPI.GetAPIObject().GetCurrentBar();
+                return AlgoAPI.GetAPIObject().BarAsk(currentBar);
             }
         }
 
@@ -768,8 +766,8 @@ namespace MT.API
         {
             get
             {
-                int CurrentBar = AlgoAPI.GetAPIObject().GetCurrentBar();
-                return AlgoAPI.GetAPIObject().BarBid(CurrentBar);
+                int currentBar = AlgoAPI.GetAPIObject().GetCurrentBar();
+                return AlgoAPI.GetAPIObject().BarBid(currentBar);
             }
         }
 
@@ -950,11 +948,11 @@ namespace MT.API
 
             MAStudyType study_type = GetMaStudyType(ma_method);
 
-            foreach (IndicatorBase inArr in indicatorLst)
+            foreach (IndicatorBase item in indicatorLst)
             {
-                if (inArr.GetType() == typeof(Indicators.MTMAStudy))
+                if (item.GetType() == typeof(Indicators.MTMAStudy))
                 {
-                    Indicators.MTMAStudy value = (Indicators.MTMAStudy)inArr;
+                    Indicators.MTMAStudy value = (Indicators.MTMAStudy)item;
                     // The shared MTMAStudy type is matched on its market fields. Entries created
                     // by GetMaOnArray keep the default values in those fields, so they can satisfy
                     // this lookup when the arguments happen to match those defaults.
@@ -991,11 +989,11 @@ namespace MT.API
 
             MAStudyType study_type = GetMaStudyType(ma_method);
 
-            foreach (IndicatorBase inArr in indicatorLst)
+            foreach (IndicatorBase item in indicatorLst)
             {
-                if (inArr.GetType() == typeof(Indicators.MTMAStudy))
+                if (item.GetType() == typeof(Indicators.MTMAStudy))
                 {
-                    Indicators.MTMAStudy value = (Indicators.MTMAStudy)inArr;
+                    Indicators.MTMAStudy value = (Indicators.MTMAStudy)item;
                     // The array is compared by reference, so a different array object with the
                     // same contents creates a new study.
                     if (value.array == array && value.total == total &&
@@ -1027,11 +1025,11 @@ namespace MT.API
 
             IDataSeries data = GetMarketDataSeries(applied_price);
 
-            foreach (IndicatorBase inArr in indicatorLst)
+            foreach (IndicatorBase item in indicatorLst)
             {
-                if (inArr.GetType() == typeof(Indicators.MTMACDStudy))
+                if (item.GetType() == typeof(Indicators.MTMACDStudy))
                 {
-                    Indicators.MTMACDStudy value = (Indicators.MTMACDStudy)inArr;
+                    Indicators.MTMACDStudy value = (Indicators.MTMACDStudy)item;
                     if (value.symbol == symbol && value.timeframe == timeframe
                         && value.fast_ema_period == fast_ema_period && value.slow_ema_period == slow_ema_period &&
                         value.signal_period == signal_period &&
@@ -1118,7 +1116,6 @@ namespace MT.API
 
         public bool OrderClose(int ticket, double lots, double price, int slippage, System.Drawing.Color color)
         {
-            DateTime time = DateTime.Now;
             return false;
         }
 
@@ -1236,12 +1233,7 @@ namespace MT.API
         public bool OrderModify(int ticket, double price, double stoploss, double takeprofit, DateTime expiration, System.Drawing.Color arrow_color)
         {
             OrderRequest orderRequest = new OrderRequest();
-            // A newly constructed object is never null, so the check that follows cannot fail.
             OrderInfo orderInfo = new OrderInfo(ticket.ToString());
-            if (orderInfo == null)
-            {
-                return false;
-            }
             double newStopPrice = 0.0;
             double newLimitPrice = 0.0;
 

@@ -65,14 +65,14 @@ namespace MT.API
             }
             set
             {
-                int index1 = AlgoAPI.GetAPIObject().GetBarCount();
+                int barCount = AlgoAPI.GetAPIObject().GetBarCount();
                 // The list is padded with zeros up to the current bar count plus one before
                 // writing. This runs on every set, because the bar count grows as bars arrive.
-                for (int i = index1 - Count, n = 0; n <= i; n++)
+                for (int i = barCount - Count, n = 0; n <= i; n++)
                 {
                     data.Add(0);
                 }
-                index = index1 - index;
+                index = barCount - index;
                 if (index == Count)
                 {
                     data.Add(value);

@@ -55,7 +55,7 @@ namespace MT.API
     /// <summary>
     /// Median price, (High + Low) / 2. For example, High 10 and Low 8 give 9.
     /// </summary>
-    public class Median : Algo.API.Indicators.MarketBase
+    public class Median : MarketBase
     {
         public override void Calculate(int barIndex)
         {
@@ -74,7 +74,7 @@ namespace MT.API
     /// <summary>
     /// Typical price, (High + Low + Close) / 3. For example, 10, 8 and 9 give 9.
     /// </summary>
-    public class Typical : Algo.API.Indicators.MarketBase
+    public class Typical : MarketBase
     {
         public override void Calculate(int barIndex)
         {
@@ -90,7 +90,7 @@ namespace MT.API
     /// <summary>
     /// Weighted close, (High + Low + 2 * Close) / 4. For example, 10, 8 and 11 give 10.
     /// </summary>
-    public class Weighted : Algo.API.Indicators.MarketBase
+    public class Weighted : MarketBase
     {
         public override void Calculate(int barIndex)
         {

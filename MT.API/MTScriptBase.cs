@@ -69,8 +69,8 @@ namespace MT.API
 
             // Non-public and static members are included, so a private field with the attribute
             // still becomes an input.
-            System.Reflection.PropertyInfo[] propertys = this.GetType().GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Instance);
-            foreach (System.Reflection.PropertyInfo pi in propertys)
+            System.Reflection.PropertyInfo[] properties = this.GetType().GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Instance);
+            foreach (System.Reflection.PropertyInfo pi in properties)
             {
       
 
@@ -203,7 +203,7 @@ namespace MT.API
             {
                 IsFirstTime = false;
                 OnTick();
-                prev_calculated = OnCalculate(Bars, prev_calculated, null, Open, High, Low, Close, null, null,null); ;
+                prev_calculated = OnCalculate(Bars, prev_calculated, null, Open, High, Low, Close, null, null,null);
             }
 
             LastBarIndex = barIndex;
@@ -281,22 +281,19 @@ namespace MT.API
         /// </summary>
         protected void AddColorParam(List<System.Reflection.MemberInfo> lst)
         {
-            foreach (System.Reflection.MemberInfo pro in lst)
+            foreach (System.Reflection.MemberInfo member in lst)
             {
-                string id = pro.Name;
+                string id = member.Name;
                 string name = string.Empty;
                 ParamValueType valuetype = ParamValueType.Color;
                 Colors value = Colors.Blue;
 
-                object[] objs = pro.GetCustomAttributes(true);
+                object[] objs = member.GetCustomAttributes(true);
                 foreach (object item in objs)
                 {
                     if (item is Output)
                     {
-                        if (((Output)item).Color != null)
-                        {
-                            value = ((Output)item).Color;
-                        }
+                        value = ((Output)item).Color;
                         name = ((Output)item).Name;
 
                         ParameterInfo param = new ParameterInfo(id, valuetype, (int)value, name);

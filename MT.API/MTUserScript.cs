@@ -149,14 +149,15 @@ namespace MT.API
             {
 
                 // The stored integer is mapped to a MarketType name, and that name is used to find
-                // a static MarketSeries property. A name with no matching property makes de null.
-                string temp = Enum.GetName(typeof(MarketType), Convert.ToInt32(value));
+                // a static MarketSeries property. A name with no matching property makes
+                // seriesProperty null.
+                string seriesName = Enum.GetName(typeof(MarketType), Convert.ToInt32(value));
 
-                var de = typeof(Algo.API.Indicators.MarketSeries).GetProperty(temp, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public);
-                object v = de.GetValue(null, null);
-                if (v == null)
+                var seriesProperty = typeof(Algo.API.Indicators.MarketSeries).GetProperty(seriesName, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public);
+                object series = seriesProperty.GetValue(null, null);
+                if (series == null)
                     return;
-                property.SetValue(this, v, null);
+                property.SetValue(this, series, null);
 
 
 
@@ -187,13 +188,13 @@ namespace MT.API
             }
             else if (typeof(IDataSeries).IsAssignableFrom(field.FieldType))
             {
-                string temp = Enum.GetName(typeof(MarketType), Convert.ToInt32(value));
+                string seriesName = Enum.GetName(typeof(MarketType), Convert.ToInt32(value));
 
-                var de = typeof(Algo.API.Indicators.MarketSeries).GetProperty(temp, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public);
-                object v = de.GetValue(null, null);
-                if (v == null)
+                var seriesProperty = typeof(Algo.API.Indicators.MarketSeries).GetProperty(seriesName, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public);
+                object series = seriesProperty.GetValue(null, null);
+                if (series == null)
                     return;
-                field.SetValue(this, v);
+                field.SetValue(this, series);
             }
         }
     }

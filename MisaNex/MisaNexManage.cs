@@ -59,7 +59,7 @@ namespace MisaNex
         }
 
         ScriptBase scriptObj = null;
-        MTScriptBase mtobj = null;
+        MTScriptBase mtScriptObj = null;
         private bool IsMT = false;
         public object InvokeFunction(string functionName, params object[] functionParams)
         {
@@ -68,9 +68,9 @@ namespace MisaNex
             {
                 scriptObj = new ScriptBase();
             }
-            if (mtobj == null)
+            if (mtScriptObj == null)
             {
-                mtobj = new MTScriptBase();
+                mtScriptObj = new MTScriptBase();
             }
 
             if (!IsMT)
@@ -87,7 +87,7 @@ namespace MisaNex
             {
                 return typeof(MTScriptBase).InvokeMember(functionName,
                          BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.InvokeMethod, null,
-                         mtobj,
+                         mtScriptObj,
                          functionParams);
             }
         }
@@ -111,8 +111,8 @@ namespace MisaNex
                 }
                 if (types[i].IsSubclassOf(typeof(MT.API.MTScriptBase)))
                 {
-                    mtobj = asm.CreateInstance(types[i].FullName) as MT.API.MTScriptBase;
-                    // IsMT routes calls to mtobj until a native script loads.
+                    mtScriptObj = asm.CreateInstance(types[i].FullName) as MT.API.MTScriptBase;
+                    // IsMT routes calls to mtScriptObj until a native script loads.
                     IsMT = true;
                     return;
                 }

@@ -41,7 +41,7 @@ namespace Zalverix.Scripting.Runtime
                 null,
                 appDomainSetup,
                 permissionSet,
-                trustedStrongNames.ToArray());
+                trustedStrongNames);
             var loaderAssembly = typeof(ScriptEngineController).Assembly;
             // The controller is created inside the new domain and returned as a proxy, because it
             // derives from MarshalByRefObject. Its engine is not loaded yet.

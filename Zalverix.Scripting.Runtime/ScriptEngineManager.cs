@@ -30,14 +30,13 @@ namespace Zalverix.Scripting.Runtime
 
         public ScriptEngineRunner CreateRunner(string fileName, int nativeHostApiPointer)
         {
-            ISecurity _security = new Security();
-            var engine = ScriptEngineType.DotNet;
+            ISecurity security = new Security();
+            var engineType = ScriptEngineType.DotNet;
             // Only jsx files use the JavascriptNet engine. Every other file type uses DotNet.
-            if (_security.GetFileType(fileName) == FileType.jsx)
+            if (security.GetFileType(fileName) == FileType.jsx)
             {
-                engine = ScriptEngineType.JavascriptNet;
+                engineType = ScriptEngineType.JavascriptNet;
             }
-            var engineType = engine;
             return this.CreateRunner(engineType, nativeHostApiPointer);
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Algo.API.Date
 {
@@ -149,10 +150,10 @@ namespace Algo.API.Date
         /// <param name="relativeIndex">相對回傳List的index位置,若為 "-" ,則目前bar為0</param>
         /// <param name="number">取得的個數</param>
         /// <returns>結果</returns>
-        public System.Collections.Generic.List<int> GetValue(int relativeIndex, int number)
+        public List<int> GetValue(int relativeIndex, int number)
         {
             //回傳值init
-            System.Collections.Generic.List<int> result = new System.Collections.Generic.List<int>();
+            List<int> result = new List<int>();
 
             //取得目前的Bar位置
             int barIndex = AlgoAPI.GetAPIObject().GetCurrentBar();
@@ -182,7 +183,7 @@ namespace Algo.API.Date
         public int GetValue(int relativeIndex)
         {
             // Returns 0 when the bar is before the start of data.
-            System.Collections.Generic.List<int> result = this.GetValue(relativeIndex, 1);
+            List<int> result = this.GetValue(relativeIndex, 1);
             if (result.Count == 1)
             {
                 return result[0];

@@ -44,10 +44,10 @@ namespace Algo.API.Drawing
             }
             // An empty symbol name is the chart's symbol; when no position is held there the
             // panel's lines are removed and 0 is returned.
-            Asset obj = Account.GetCurrentAccount().GetAssetBySymbolName("");
-            if (obj != null && obj.IsExist())
+            Asset asset = Account.GetCurrentAccount().GetAssetBySymbolName("");
+            if (asset != null && asset.IsExist())
             {
-                Double price = obj.GetPrice();
+                Double price = asset.GetPrice();
                 AlgoAPI.GetAPIObject().DrawPositionLine(price, panel.Value, color.Value);
                 return price;
             }

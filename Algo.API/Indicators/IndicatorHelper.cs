@@ -13,14 +13,14 @@ namespace Algo.API.Indicators
                 return 0;
             int startIndex = BarIndex - NumBars + 1;           // START BACKWARDS AT SPECIFIED BAR
 
-            double n_max = double.MinValue;
+            double highest = double.MinValue;
             for (int i = startIndex; i <= BarIndex; i++)		// FIRST CALC AFTER INITIAL BAR
             {
-                double n_val = Series[i];
-                if (n_val > n_max) n_max = n_val;
+                double value = Series[i];
+                if (value > highest) highest = value;
             }
 
-            return n_max;
+            return highest;
         }
 
         public static double Highest(int NumBars, IDataSeries Series)
@@ -39,20 +39,20 @@ namespace Algo.API.Indicators
 
             int startIndex = BarIndex - NumBars + 1;
 
-            double n_min = double.MaxValue;
+            double lowest = double.MaxValue;
             for (int i = startIndex; i <= BarIndex; i++)		// FIRST CALC AFTER INITIAL BAR
             {
-                double n_val = Series[i];
-                if (n_val < n_min) n_min = n_val;
+                double value = Series[i];
+                if (value < lowest) lowest = value;
             }
 
-            return n_min;
+            return lowest;
         }
 
         public static double Lowest(int NumBars, IDataSeries Series)
         {
-            int iBarIndex = AlgoAPI.GetAPIObject().GetCurrentBar();
-            return Lowest(NumBars, iBarIndex, Series);
+            int BarIndex = AlgoAPI.GetAPIObject().GetCurrentBar();
+            return Lowest(NumBars, BarIndex, Series);
         }
     }
 }

@@ -34,15 +34,15 @@ namespace Algo.API.Order
         
             // The host fills a list and returns its handle; IDs are read by index, then CleanUp
             // frees it.
-            int count = AlgoAPI.GetAPIObject().OrderManager_GetOrders_InitArray(sAccountName, sSymbolName, statusCondition);
-            int total = AlgoAPI.GetAPIObject().OrderManager_GetOrders_GetArrayCount(count);
+            int handle = AlgoAPI.GetAPIObject().OrderManager_GetOrders_InitArray(sAccountName, sSymbolName, statusCondition);
+            int total = AlgoAPI.GetAPIObject().OrderManager_GetOrders_GetArrayCount(handle);
     
             for (int i = 0; i < total; i++)
             {
-                lst.Add(new OrderInfo(AlgoAPI.GetAPIObject().OrderManager_GetOrders_GetOrderID(count, i)));
+                lst.Add(new OrderInfo(AlgoAPI.GetAPIObject().OrderManager_GetOrders_GetOrderID(handle, i)));
             }
 
-            AlgoAPI.GetAPIObject().OrderManager_GetOrders_CleanUp(count);
+            AlgoAPI.GetAPIObject().OrderManager_GetOrders_CleanUp(handle);
 
             return lst;
         }

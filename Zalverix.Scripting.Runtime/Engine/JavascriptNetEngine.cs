@@ -111,7 +111,7 @@ namespace Zalverix.Scripting.Runtime.Engine
                 // Removes the trailing comma that each argument appends.
                 if (functionParams.Length != 0 && sb.Length > 0)
                 {
-                    sb = sb.Remove(sb.Length - 1, 1);
+                    sb.Remove(sb.Length - 1, 1);
                 }
                 var functionEval = string.Format("{0}({1});", functionName, sb);
                 result = this._jsContext.Run(functionEval);

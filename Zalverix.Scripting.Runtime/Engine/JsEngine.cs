@@ -89,7 +89,7 @@ namespace Zalverix.Scripting.Runtime.Engine
             try
             {
                 var rawResult = _clearScriptEngine.Evaluate("User Custom Script", scriptCode);
-                var convertedResult = CovertToPrimitiveOrArray(rawResult);
+                var convertedResult = ConvertToPrimitiveOrArray(rawResult);
 
                 ResetError();
                 result = convertedResult;
@@ -107,7 +107,7 @@ namespace Zalverix.Scripting.Runtime.Engine
             }
         }
 
-        private object CovertToPrimitiveOrArray(object result)
+        private object ConvertToPrimitiveOrArray(object result)
         {
             if (result == null)
             {
@@ -147,7 +147,7 @@ namespace Zalverix.Scripting.Runtime.Engine
                     {
                         // Elements are converted recursively, so nested arrays come back as nested
                         // object[] and undefined elements come back as null.
-                        resultList.Add(CovertToPrimitiveOrArray(dynamicResult[i]));
+                        resultList.Add(ConvertToPrimitiveOrArray(dynamicResult[i]));
                     }
 
                     return resultList.ToArray();
@@ -179,7 +179,7 @@ namespace Zalverix.Scripting.Runtime.Engine
                 // DynamicInvoke checks each argument against the lambda parameter types, chosen per
                 // name and argument types.
                 var invokeResult = @delegate.DynamicInvoke(functionParams);
-                var convertedInvokeResult = CovertToPrimitiveOrArray(invokeResult);
+                var convertedInvokeResult = ConvertToPrimitiveOrArray(invokeResult);
 
                 ResetError();
                 result = convertedInvokeResult;
