@@ -380,13 +380,13 @@ namespace MT.API
             {
                 if (item is Parameter)
                 {
-                    object temp = ((Parameter)item).DefaultValue;
-                    if (temp != null)
+                    object defaultValue = ((Parameter)item).DefaultValue;
+                    if (defaultValue != null)
                     {
                         // An empty-string default keeps the type's own default. Enum defaults
                         // given as names are converted to their integer value so they match the
                         // option values.
-                        if (!string.IsNullOrEmpty(temp.ToString()))
+                        if (!string.IsNullOrEmpty(defaultValue.ToString()))
                         {
                             value = ((Parameter)item).DefaultValue;
                         }
