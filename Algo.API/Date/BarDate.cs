@@ -132,6 +132,13 @@ namespace Algo.API.Date
         }
     }
 
+    public interface IDate
+    {
+        int Calculate(int barIndex);
+        List<int> GetValue(int relativeIndex, int number);
+        int GetValue(int relativeIndex);
+    }
+
     /// <summary>
     /// 所有的容器類別的基底
     /// </summary>

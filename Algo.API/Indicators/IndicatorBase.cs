@@ -1,5 +1,11 @@
 namespace Algo.API.Indicators
 {
+    public interface IIndicator
+    {
+        void Init();
+        void Calculate(int barIndex);
+    }
+
     /// <summary>
     /// This class Indicates that the derived classes are
     /// technical indicators.

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using Algo.API.Indicators;
 
 namespace Algo.API.Interface
@@ -41,24 +40,5 @@ namespace Algo.API.Interface
         IDataSeries Singal { get; }
         IDataSeries Macd { get; }
         IDataSeries Hist { get; }
-    }
-}
-
-namespace Algo.API.Indicators
-{
-    public interface IIndicator
-    {
-        void Init();
-        void Calculate(int barIndex);
-    }
-}
-
-namespace Algo.API.Date
-{
-    public interface IDate
-    {
-        int Calculate(int barIndex);
-        List<int> GetValue(int relativeIndex, int number);
-        int GetValue(int relativeIndex);
     }
 }

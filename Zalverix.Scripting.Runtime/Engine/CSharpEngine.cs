@@ -96,9 +96,7 @@ namespace Zalverix.Scripting.Runtime.Engine
                 {
                     return _LastException.InnerException.Message;
                 }
-               
-                    return this.GetInnerException(_LastException).Message;
-              
+                return this.GetInnerException(_LastException).Message;
             }
             return string.Empty;
         }
